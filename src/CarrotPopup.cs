@@ -1,0 +1,207 @@
+using UnityEngine;
+
+/// <summary>
+/// Flies to a random point around the spawn point and waits about 0.8 s. It then follows a curved
+/// path to target and adds amountInOnePopup to the saved carrots. Finally it disables itself;
+/// re-enabling rolls a new path.
+/// </summary>
+public class CarrotPopup : MonoBehaviour
+{
+    // для смещения
+
+    public Vector3 startPos;
+    public Vector3 middlePos;
+    public Vector3 endPos;
+    public float phase1_speed;
+    public float phase2_startSpeed;
+    public float phase2_speed_step;
+
+
+
+    public float radiusMin;
+    public float radiusMax;
+    public float height_min;
+    public float height_max;
+    float height;
+
+    float phase2_speed;
+    float startTime;
+    float cTime;
+    bool target_1_reached;
+    bool invoked;
+    public GameObject target;
+    RectTransform rectTransform;
+
+    [HideInInspector]
+    Idle_UI idle_UI;
+    [HideInInspector]
+    public int amountInOnePopup;
+    bool soundPlayed;
+    private SavingScript savingScript;
+    SoundManager soundManager;
+
+    public float smoothTime_1;
+    public float maxSpeed_1;
+    public float deltaTime_1;
+    private Vector2 velocity = Vector3.zero;
+
+    void Awake()
+    {
+        rectTransform = GetComponent<RectTransform>();
+    }
+
+    void Start()
+    {
+        savingScript = SavingScript.instance;
+        idle_UI = Idle_UI.Instance;
+        startPos = transform.position;
+        middlePos = RandomCircle(startPos);
+        startTime = 0;
+        if (target != null)
+        {
+            CalculatePoints();
+        }
+    }
+
+    Vector3 point_0, point_1, point_2, point_3, point_4;
+    /// <summary>
+    /// Builds a quadratic Bezier from middlePos to the target. The control point is the midpoint
+    /// pushed sideways by the cross product. For d = (100,0,0) and height 0.5, cross gives
+    /// (0,-50,0), so the bulge grows with distance.
+    /// </summary>
+    private void CalculatePoints()
+    {
+        point_0 = middlePos;
+        point_2 = target.transform.position;
+        point_3 = point_2 - point_0;
+        point_4 = point_0 + (point_2 - point_0) / 2;
+
+        // Integer Range excludes the max, so this is 0 or 1 and picks which side the curve bends.
+        int point1 = Random.Range(0, 2);
+        height = Random.Range(height_min, height_max);
+        if (point1 == 0)
+        {
+            point_1 = Vector3.Cross(point_3, Vector3.forward * height) + point_4;
+        }
+        else
+        {
+            point_1 = Vector3.Cross(point_3, -Vector3.forward * height) + point_4;
+        }
+    }
+
+    void OnEnable()
+    {
+        // Runs on every re-enable, so a reused popup starts from where it now stands and plays the
+        // drop sound again.
+        startPos = transform.position;
+        if (target != null)
+        {
+            ResetMiddlePos();
+            if (soundManager == null)
+            {
+                soundManager = SoundManager.Instance;
+            }
+            soundManager.OtherIconDropSound();
+        }
+        soundPlayed = false;
+    }
+
+    Vector3 RandomCircle(Vector2 center)
+    {
+        float ang = Random.Range(radiusMin, radiusMax);
+        float randomRot = Random.value * 360;
+        Vector2 pos;
+        pos.x = center.x + ang * Mathf.Sin(randomRot * Mathf.Deg2Rad);
+        pos.y = center.y + ang * Mathf.Cos(randomRot * Mathf.Deg2Rad);
+        return pos;
+    }
+
+    void Update()
+    {
+        if (target != null)
+        {
+            if (target_1_reached)
+            {
+                if (Vector2.Distance(transform.position, target.transform.position) >= 0.1f)
+                {
+                    MoveToTarget_2();
+                }
+                else
+                {
+                    startTime = 0;
+                    cTime = 0;
+                    // Only adds while an amount is pending; popups arriving after that add
+                    // nothing.
+                    if (savingScript.carrotsAmountToAdd > 0)
+                    {
+                        savingScript.carrotsAmountToAdd -= amountInOnePopup;
+                        savingScript.carrots += amountInOnePopup;
+                        idle_UI.UpdateTexts();
+                    }
+
+                    phase2_speed = phase2_startSpeed;
+                    if (!soundPlayed)
+                    {
+                        soundManager.OtherIconAddSound();
+                        soundPlayed = true;
+                    }
+                    gameObject.SetActive(false);
+                }
+            }
+            else
+            {
+                if (Vector2.Distance(transform.position, middlePos) >= 0.1f)
+                {
+                    MoveToTarget_1();
+                }
+                else
+                {
+                    if (!invoked)
+                    {
+                        // invoked keeps this to one delayed call per flight while the popup waits
+                        // at the middle point.
+                        Invoke("ChangeBool", Random.Range(0.8f, 0.85f));
+                        invoked = true;
+                    }
+                    startTime = 0;
+                }
+            }
+        }
+    }
+
+    private void ChangeBool()
+    {
+        target_1_reached = true;
+    }
+
+    public void ResetMiddlePos()
+    {
+        middlePos = RandomCircle(startPos);
+        target_1_reached = false;
+        invoked = false;
+        count = 0;
+        CalculatePoints();
+    }
+
+    void MoveToTarget_1()
+    {
+        transform.position = Vector2.SmoothDamp(transform.position, middlePos, ref velocity, smoothTime_1, maxSpeed_1, deltaTime_1);
+        startTime += phase1_speed;
+    }
+    float count;
+    private void MoveToTarget_2()
+    {
+        // count is the curve parameter from 0 to 1. The speed grows by deltaTime /
+        // phase2_speed_step each frame, so the flight accelerates. Lerp clamps t, so an overshoot
+        // ends on point_2.
+        if (count < 1f)
+        {
+            count += phase2_speed * Time.deltaTime;
+            phase2_speed += Time.deltaTime / phase2_speed_step;
+            // A lerp of two lerps traces the quadratic Bezier.
+            Vector3 cross1 = Vector3.Lerp(point_0, point_1, count);
+            Vector3 cross2 = Vector3.Lerp(point_1, point_2, count);
+            transform.position = Vector3.Lerp(cross1, cross2, count);
+        }
+    }
+}
