@@ -142,6 +142,7 @@ public class Cutscene_lvl_2_castle : MonoBehaviour
 
         Camera.main.orthographicSize = 75;
         Camera.main.transform.position = new Vector3(Player.Instance.transform.position.x, Player.Instance.transform.position.y, -35);
+        PixelCameraController.instance.canFollow = true;
     }
 
     /// <summary>

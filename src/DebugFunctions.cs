@@ -46,8 +46,7 @@ public class DebugFunctions : MonoBehaviour
     }
 
     /// <summary>
-    /// n must be a valid index into unlockedLocks. The result is written to the lock 0 label
-    /// whatever n is.
+    /// n must be a valid index into unlockedLocks. The result is written to lock n's label.
     /// </summary>
     public void UnlockLock(int n)
     {
@@ -56,7 +55,7 @@ public class DebugFunctions : MonoBehaviour
         bool b = false;
 
         b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[n]);
-        text_unlocked_lock_0.text = "LOCK " + n + ": " + b;
+        new[] { text_unlocked_lock_0, text_unlocked_lock_1, text_unlocked_lock_2, text_unlocked_lock_3, text_unlocked_lock_4, text_unlocked_lock_5 }[n].text = "LOCK " + n + ": " + b;
     }
 
     public void SetAdmobActive()

@@ -102,6 +102,7 @@ public class FoodPopup : MonoBehaviour
         point_4 = point_0 + (point_2 - point_0) / 2f;
 
         int num = Random.Range(0, 2);
+        height = Random.Range(height_min, height_max);
         if (num == 0)
         {
             // The cross product with ±forward is at right angles to the chord in the XY plane,

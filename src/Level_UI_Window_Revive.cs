@@ -57,9 +57,8 @@ public class Level_UI_Window_Revive : MonoBehaviour
         // The countdown starts 0.8 seconds after the window opens.
         Invoke("StartTimer", 0.8f);
 
-        // Requires strictly more carrots than the price, so owning exactly the price is not
-        // enough.
-        if (savingScript.carrots > savingScript.revivePrice[level_Manager.levelNumber] * reviveTries)
+        // Owning exactly the price is enough.
+        if (savingScript.carrots >= savingScript.revivePrice[level_Manager.levelNumber] * reviveTries)
             button_reviveCarrots.interactable = true;
         else
             button_reviveCarrots.interactable = false;

@@ -90,6 +90,7 @@ public class Menu_BunnyController : MonoBehaviour
             {
                 savingScript.targetLvl++;
             }
+            savingScript.openMapAfterVictory = false;
         }
     }
 
