@@ -1,0 +1,72 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Loads scenes with the transition sounds and restarts the music for the new scene. Kept across
+/// scenes (the first instance wins), so its coroutine outlives the load.
+/// </summary>
+public class LoadingScreenControlller : MonoBehaviour
+{
+    private static LoadingScreenControlller instance = null;
+
+    /// <summary>
+    /// Seconds after the load before the new scene's music starts; its Start has chosen it by then.
+    /// </summary>
+    public float musicStartDelay = 0.5f;
+
+    private void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+        else if (instance != this)
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    /// <summary>
+    /// _transition2 picks the second pair of transition sounds.
+    /// </summary>
+    public void StartLoading(int _scene, bool _transition2)
+    {
+        StartCoroutine(Loading(_scene, _transition2));
+    }
+
+    private IEnumerator Loading(int _scene, bool _transition2)
+    {
+        SoundManager soundManager = SoundManager.Instance;
+        SavingScript savingScript = SavingScript.instance;
+
+        // The music stops first: with no valid music handle StopMusic cuts every event.
+        soundManager.StopMusic();
+        if (_transition2)
+            soundManager.SceneTransition2InSound();
+        else
+            soundManager.SceneTransitionInSound();
+
+        SceneManager.LoadScene(_scene);
+        // The load happens at the end of this frame.
+        yield return null;
+
+        if (_transition2)
+            soundManager.SceneTransition2OutSound();
+        else
+            soundManager.SceneTransitionOutSound();
+
+        yield return new WaitForSeconds(musicStartDelay);
+        soundManager.StartMusic();
+
+        if (savingScript.interstitialRequested)
+        {
+            if (savingScript.removedADS == 0)
+            {
+                ADSController.Instance.ShowInterstitial();
+            }
+            savingScript.interstitialRequested = false;
+        }
+    }
+}

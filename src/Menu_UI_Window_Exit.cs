@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Map exit window, shown and hidden through its CanvasGroup; Menu_LvlSelection's flag follows it.
+/// Quit ends the game.
+/// </summary>
+public class Menu_UI_Window_Exit : MonoBehaviour
+{
+    private CanvasGroup canvasGroup;
+
+    private void Awake()
+    {
+        canvasGroup = GetComponent<CanvasGroup>();
+        SetVisible(false);
+    }
+
+    public void ShowWindow()
+    {
+        Menu_LvlSelection.Instance.exitPanelOpen = true;
+        SetVisible(true);
+    }
+
+    public void ExitWindow()
+    {
+        Menu_LvlSelection.Instance.exitPanelOpen = false;
+        SetVisible(false);
+    }
+
+    public void Quit()
+    {
+        Application.Quit();
+    }
+
+    private void SetVisible(bool _visible)
+    {
+        canvasGroup.alpha = _visible ? 1 : 0;
+        canvasGroup.interactable = _visible;
+        canvasGroup.blocksRaycasts = _visible;
+    }
+}
