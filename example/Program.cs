@@ -12,14 +12,14 @@ public static class Program
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--prefs" && i + 1 < args.Length) prefs = args[++i];
-            else if (!int.TryParse(args[i], out scene))
+            else if (!int.TryParse(args[i], out scene) || scene < 1 || scene > 53)
             {
-                Console.Error.WriteLine("usage: example [SCENE] [--prefs FILE]");
+                Console.Error.WriteLine("usage: example [SCENE] [--prefs FILE]  (SCENE: 1 village, 2 map, 3..53 levels 0..50)");
                 return 2;
             }
         }
 
-        // Log lines (Debug.Log, with the game time) go straight to standard output.
+        // Log lines (Debug.Log, "[game time] message") go straight to standard output.
         Session.Boot(scene, prefs);
         Host.Log = Console.Out;
         bool echo = Console.IsInputRedirected;

@@ -117,7 +117,7 @@ public static class Session
         if (a.Length < 3) throw new UsageException("send OBJECT METHOD [ARG]");
         GameObject go = Find(a[1]);
         MethodInfo m = null;
-        foreach (Component c in Components(go))
+        foreach (Component c in go.GetComponents<Component>())
         {
             for (Type t = c.GetType(); c is MonoBehaviour && t != null && m == null; t = t.BaseType)
                 m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
@@ -161,11 +161,6 @@ public static class Session
         }
         if (found == null) throw new UsageException("no object named '" + name + "'");
         return found;
-    }
-
-    static IEnumerable<Component> Components(GameObject go)
-    {
-        return go.GetComponents<Component>();
     }
 
     // ---- show: the screen as text ----
@@ -246,7 +241,7 @@ public static class Session
         if (tr.parent != null) sb.Append(" local ").Append(Value(tr.localPosition)).Append(", parent ").Append(tr.parent.gameObject.name);
         if (tr.childCount > 0) sb.Append(", ").Append(tr.childCount).Append(" children");
         sb.AppendLine();
-        foreach (Component c in Components(go))
+        foreach (Component c in go.GetComponents<Component>())
         {
             if (c is Transform) continue;
             Type type = c.GetType();

@@ -35,6 +35,7 @@ namespace EngineHost
             Screen.width = 1920;
             Screen.height = 1080;
             Social.Active = null;
+            FMOD.Studio.SoundDevice.Reset();
             Log = Console.Out;
         }
 
