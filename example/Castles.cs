@@ -2,7 +2,6 @@
 using System.Collections.Generic;
 using Com.LuisPedroFonseca.ProCamera2D;
 using EngineHost;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -36,9 +35,7 @@ public static class Castles
             Kit.Box(doors, 10, 60, false);
             List<GameObject> tiles = new List<GameObject>();
             for (int i = 0; i < 3; i++)
-                tiles.Add(Level.Anim("LockTile_" + i, null));
-            for (int i = 0; i < 3; i++)
-                tiles[i].transform.position = new Vector3(x + 550 + 16 * i, y + 8, 0);
+                tiles.Add(Level.Anim("LockTile_" + i, null, x + 550 + 16 * i, y + 8));
             Dialogue<DialogueControllerBoss2>(ui, 2, 2);
             Kit.Add<Cutscene_lvl_2_castle>(Trigger("Castle_2", x, y), "boss", worm, "doors", doors,
                 "sprite_door_open", Kit.Sprite("door_open"), "sprite_door_closed", Kit.Sprite("door_closed"),

@@ -1,6 +1,6 @@
 // Level scenes (build index level + 3): what the level's scene file holds, made in code.
-using System.Collections.Generic;
 using EngineHost;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -59,12 +59,12 @@ public static class Level
 
         GameObject hud = Kit.Panel("Level_HUD", ui, true);
         GameObject stars = Anim("HUD_Stars", hud), texts = Anim("HUD_Texts", hud);
-        GameObject timer = Kit.Text("HUD_Timer", hud).gameObject;
-        timer.AddComponent<Animator>();
+        TextMeshProUGUI timer = Kit.Text("HUD_Timer", hud);
+        timer.gameObject.AddComponent<Animator>();
         Kit.Add<Level_HUD>(hud, "panel_stars", stars, "panel_texts", texts,
             "star_l", Anim("HUD_Star_L", stars), "star_m", Anim("HUD_Star_M", stars), "star_r", Anim("HUD_Star_R", stars),
             "text_carrots", Kit.Text("HUD_Carrots", texts), "text_coins", Kit.Text("HUD_Coins", texts),
-            "text_chicks", Kit.Text("HUD_Chicks", texts, "0<sprite=1>"), "text_timer", timer.GetComponent<TMPro.TextMeshProUGUI>());
+            "text_chicks", Kit.Text("HUD_Chicks", texts, "0<sprite=1>"), "text_timer", timer);
 
         GameObject gameOver = Kit.Panel("Window_GameOver", ui, false);
         GameObject doubler = Btn("GameOver_Button_Doubler", gameOver).gameObject, other = Btn("GameOver_Button_OtherIAP", gameOver).gameObject;
@@ -92,9 +92,9 @@ public static class Level
         return ui;
     }
 
-    public static GameObject Anim(string name, GameObject parent)
+    public static GameObject Anim(string name, GameObject parent, float x = 0, float y = 0)
     {
-        GameObject go = Kit.Obj(name, parent);
+        GameObject go = Kit.Obj(name, parent, x, y);
         go.AddComponent<Animator>();
         return go;
     }
@@ -105,10 +105,5 @@ public static class Level
         Button b = Kit.Button(name, parent);
         b.gameObject.AddComponent<GlobalButtonsController>();
         return b;
-    }
-
-    public static List<T> List<T>(params T[] items)
-    {
-        return new List<T>(items);
     }
 }

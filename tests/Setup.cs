@@ -1,0 +1,4 @@
+// Engine state is static: the tests run one at a time.
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
