@@ -26,6 +26,7 @@ public static class Session
         Scenes.RegisterAll();
         Persistent.Build();
         Host.OpenScene(scene);
+        Host.Frame(); // the first frame: Start has run, as on the first screen a player sees
     }
 
     /// <summary>Runs one command line; returns what it printed (empty when nothing).</summary>

@@ -18,6 +18,7 @@ public static class Village
 
     public static void Build()
     {
+        // Size 274 is CameraMovementMenu's cameraMinSize; a swipe steps the camera between points -3..3, 150 apart.
         MenuCamera(274f, false, -450f, 450f, null);
         GameObject floor = Kit.Obj("Floor", null, 0, Ground - 5);
         floor.tag = "Floor";

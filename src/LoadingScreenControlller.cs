@@ -29,6 +29,20 @@ public class LoadingScreenControlller : MonoBehaviour
     }
 
     /// <summary>
+    /// The first scene is opened without StartLoading: its music starts the same delay after it opens,
+    /// unless a load has begun meanwhile (that load starts the music).
+    /// </summary>
+    private IEnumerator Start()
+    {
+        int firstScene = SceneManager.GetActiveScene().buildIndex;
+        yield return new WaitForSeconds(musicStartDelay);
+        if (SceneManager.GetActiveScene().buildIndex == firstScene)
+        {
+            SoundManager.Instance.StartMusic();
+        }
+    }
+
+    /// <summary>
     /// _transition2 picks the second pair of transition sounds.
     /// </summary>
     public void StartLoading(int _scene, bool _transition2)

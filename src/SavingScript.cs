@@ -116,6 +116,7 @@ public class SavingScript : MonoBehaviour
         {
             lvlStars[i] = LoadInt("lvlStars" + i, lvlStars[i]);
         }
+        Debug.Log("Saved progress loaded: " + completedLvls + " levels completed, " + coins + " coins");
     }
 
     private void ReadList(string _saved, List<int> _list)
