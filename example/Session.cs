@@ -125,7 +125,16 @@ public static class Session
                     .FirstOrDefault(x => x.Name == a[2] && x.GetParameters().Length <= 1);
             if (m != null) break;
         }
-        if (m == null) throw new UsageException(a[1] + " has no method " + a[2]);
+        Button button = go.GetComponent<Button>();
+        if (m == null && button != null && a[2] == "onClick")
+        {
+            // A click on the button as the event system gives it: an off (not interactable) button ignores it.
+            Host.Frame();
+            if (button.interactable) button.onClick.Invoke();
+            Host.Frame();
+            return button.interactable ? "" : "button " + a[1] + " is off";
+        }
+        if (m == null) throw new UsageException(a[1] + " has no method " + a[2] + (button != null ? " (a button: send " + a[1] + " onClick)" : ""));
         ParameterInfo[] ps = m.GetParameters();
         object arg = a.Length > 3 ? Arg(string.Join(" ", a.Skip(3))) : null;
         if (arg != null && ps.Length == 1 && arg.GetType() != ps[0].ParameterType && ps[0].ParameterType.IsPrimitive)

@@ -14,6 +14,7 @@ public class LoadingScreenControlller : MonoBehaviour
     /// Seconds after the load before the new scene's music starts; its Start has chosen it by then.
     /// </summary>
     public float musicStartDelay = 0.5f;
+    private bool loadStarted;
 
     private void Awake()
     {
@@ -34,9 +35,8 @@ public class LoadingScreenControlller : MonoBehaviour
     /// </summary>
     private IEnumerator Start()
     {
-        int firstScene = SceneManager.GetActiveScene().buildIndex;
         yield return new WaitForSeconds(musicStartDelay);
-        if (SceneManager.GetActiveScene().buildIndex == firstScene)
+        if (!loadStarted)
         {
             SoundManager.Instance.StartMusic();
         }
@@ -47,6 +47,7 @@ public class LoadingScreenControlller : MonoBehaviour
     /// </summary>
     public void StartLoading(int _scene, bool _transition2)
     {
+        loadStarted = true;
         StartCoroutine(Loading(_scene, _transition2));
     }
 
