@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// On the camera: its x and y follow the target (the player when not set) while canFollow.
+/// On the camera: its x and y follow the target (the player when not set) while canFollow and the
+/// player runs (playerStart), so a cutscene's own framing stands while it has taken control.
 /// </summary>
 public class PixelCameraController : MonoBehaviour
 {
@@ -25,7 +26,7 @@ public class PixelCameraController : MonoBehaviour
 
     private void LateUpdate()
     {
-        if (canFollow && target != null)
+        if (canFollow && target != null && Player.Instance != null && Player.Instance.playerStart)
         {
             transform.position = new Vector3(target.position.x, target.position.y, transform.position.z);
         }
