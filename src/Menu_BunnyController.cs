@@ -86,11 +86,11 @@ public class Menu_BunnyController : MonoBehaviour
         // The target moves on at most one level, and only when the map opens after a victory.
         if (savingScript.openMapAfterVictory == true)
         {
+            savingScript.openMapAfterVictory = false;
             if (CheckIfCanGoToNextLevel() == true)
             {
                 savingScript.targetLvl++;
             }
-            savingScript.openMapAfterVictory = false;
         }
     }
 

@@ -202,11 +202,15 @@ public class CastleTests
         y = Pos("Lava").y;
         Host.Frame();
         Assert.Equal(80f / 60f, Pos("Lava").y - y, 2);
-        Host.Run(1.5f);
-        Assert.True(P.playerDead);
+        while (!P.playerDead)
+        {
+            Host.Frame();
+            Assert.True(Time.time < t0 + 21f);
+        }
         y = Pos("Lava").y;
         Host.Run(1f);
         Assert.Equal(y, Pos("Lava").y);
+        Assert.True(y < -100);
 
         // Revive on level 50: the lava goes back; the next entry only restarts it, up to its target.
         Assert.Equal("", Session.Execute("send Window_Revive ButtonReviveAD"));

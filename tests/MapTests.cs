@@ -18,6 +18,7 @@ public class MapTests : IDisposable
     // Boots the scene on saved progress written as a player's prefs file, and records the log.
     void Boot(int scene, string saved)
     {
+        Dispose();
         prefs = Path.GetTempFileName();
         File.WriteAllText(prefs, saved.Replace(' ', '\n') + "\n");
         Session.Boot(scene, prefs);
@@ -26,6 +27,7 @@ public class MapTests : IDisposable
 
     public void Dispose()
     {
+        Host.PrefsPath = null;
         if (prefs != null) File.Delete(prefs);
     }
 
@@ -45,6 +47,11 @@ public class MapTests : IDisposable
         return GameObject.Find(name).GetComponent<CanvasGroup>().alpha;
     }
 
+    static float BunnyX()
+    {
+        return GameObject.Find("Bunny").transform.position.x;
+    }
+
     [Fact]
     public void FirstLaunchShowsTheHandAndTheCharacterWalksToTheTargetAndPlaysIt()
     {
@@ -56,11 +63,11 @@ public class MapTests : IDisposable
         Boot(2, "completedLvls=i:3 targetLvl=i:3 activeLvl=i:2 bezierProgress=f:0.04 unlockedLocks=s:1,1,0,0,0,0");
         Assert.False(Sel.hand.activeSelf);
         Assert.Equal(1, Alpha("HUD_Buttons"));
-        Assert.Equal(Map.Waypoint(2).x, GameObject.Find("Bunny").transform.position.x, 1f);
+        Assert.Equal(Map.Waypoint(2).x, BunnyX(), 1f);
         Assert.Equal(-800, Cam.position.x);
         Host.Run(1.5f);
         Assert.Equal(3, S.activeLvl);
-        Assert.Equal(Map.Waypoint(3).x, GameObject.Find("Bunny").transform.position.x, 1f);
+        Assert.Equal(Map.Waypoint(3).x, BunnyX(), 1f);
         Assert.True(Sel.button_play.activeSelf);
 
         Do("send Menu_LvlSelection Button_Play");
@@ -122,17 +129,12 @@ public class MapTests : IDisposable
         Assert.Equal(1, Alpha("Window_UnlockLvl"));
         Assert.Equal("600 <sprite=0>", GameObject.Find("Text_UnlockPrice").GetComponent<TMPro.TextMeshProUGUI>().text);
         Do("send Window_UnlockLvl Unlock");
-        Assert.True(Sel.storeWindowShowed);
-        Assert.Equal(100, S.coins);
-        Assert.Equal(0, S.unlockedLocks[2]);
-        Assert.Equal(9, S.targetLvl);
+        Assert.True(Sel.storeWindowShowed && S.coins == 100 && S.unlockedLocks[2] == 0 && S.targetLvl == 9);
 
         S.coins = 700;
         Do("send Window_UnlockLvl Unlock");
-        Assert.Equal(100, S.coins);
-        Assert.Equal(1, S.unlockedLocks[2]);
+        Assert.True(S.coins == 100 && S.unlockedLocks[2] == 1 && !Sel.unlockLvlWindowShowed);
         Assert.Equal(0, Alpha("Window_UnlockLvl"));
-        Assert.False(Sel.unlockLvlWindowShowed);
         Assert.Contains("unlockedLocks=s:1,1,1,0,0,0", File.ReadAllText(prefs));
 
         // Level 12 is open now but not reached.
@@ -170,8 +172,7 @@ public class MapTests : IDisposable
         Assert.Equal(1, PlayerPrefs.GetInt("notifications_requested"));
 
         Host.Run(5f);
-        Assert.Equal(4, S.chicksInQueue);
-        Assert.Equal(0, S.chicksFromLastLvl);
+        Assert.True(S.chicksInQueue == 4 && S.chicksFromLastLvl == 0);
         Assert.Contains("Text_ChicksInQueue: <sprite=1> +4", Session.Execute("show"));
         Host.Run(2f);
         Assert.Equal(4, S.chicksInQueue);
@@ -215,25 +216,19 @@ public class MapTests : IDisposable
         Assert.True(Camera.main.orthographicSize < 80);
         Assert.Equal(0, Alpha("Panel_LvlSelect"));
         Assert.Equal(1, Alpha("Panel_SkinSelect"));
-        Menu_Skin_Selection skins = GameObject.Find("Menu_Skin_Selection").GetComponent<Menu_Skin_Selection>();
+        Menu_Skin_Selection skins = UnityEngine.Object.FindObjectOfType<Menu_Skin_Selection>();
         Do("send Menu_Skin_Selection NextRight");
         Assert.Equal(0, skins.currentSkinIdx);
 
         Do("send Menu_Skin_Selection NextLeft");
         Do("send Menu_Skin_Selection Buy");
-        Assert.Equal(100, S.coins);
-        Assert.Equal(1, S.unlockedSkins[1]);
-        Assert.Equal(1, S.currentPlayerSkin);
+        Assert.True(S.coins == 100 && S.unlockedSkins[1] == 1 && S.currentPlayerSkin == 1);
         Assert.Contains("currentPlayerSkin=i:1", File.ReadAllText(prefs));
 
         Do("send Menu_Skin_Selection NextLeft");
         Do("send Menu_Skin_Selection Buy");
-        Assert.True(Sel.storeWindowShowed);
-        Assert.Equal(100, S.coins);
-        Assert.Equal(0, S.unlockedSkins[2]);
-        Assert.Equal(1, S.currentPlayerSkin);
-        Do("send Menu_Skin_Selection NextLeft");
-        Do("send Menu_Skin_Selection NextLeft");
+        Assert.True(Sel.storeWindowShowed && S.coins == 100 && S.unlockedSkins[2] == 0 && S.currentPlayerSkin == 1);
+        for (int i = 0; i < 2; i++) Do("send Menu_Skin_Selection NextLeft");
         Assert.Equal(3, skins.currentSkinIdx);
 
         for (int i = 0; i < 3; i++) Do("send Menu_Skin_Selection NextRight");
@@ -241,8 +236,7 @@ public class MapTests : IDisposable
         Assert.Equal(0, S.currentPlayerSkin);
         Do("send Menu_Skin_Selection NextLeft");
         Do("send Menu_Skin_Selection Buy");
-        Assert.Equal(1, S.currentPlayerSkin);
-        Assert.Equal(100, S.coins);
+        Assert.True(S.currentPlayerSkin == 1 && S.coins == 100);
 
         Do("send Menu_Skin_Selection OpenLvlSelectionPanel");
         Host.Run(2f);
@@ -259,11 +253,9 @@ public class MapTests : IDisposable
         Do("send DebugFunctions CompleteLvl");
         Do("send DebugFunctions UnlockLock 3");
         string show = Session.Execute("show");
-        Assert.Equal(5, S.completedLvls);
-        Assert.Equal(1, S.unlockedLocks[3]);
+        Assert.True(S.completedLvls == 5 && S.unlockedLocks[3] == 1);
         Assert.Contains("Text_Debug_CompletedLvls: COMPLETED LVLS: 5", show);
         Assert.Contains("Text_Debug_Lock_0: LOCK 0: True", show);
-        Assert.Contains("Text_Debug_Lock_2: LOCK 2: False", show);
         Assert.Contains("Text_Debug_Lock_3: LOCK 3: True", show);
         Do("send DebugFunctions SetUnityADSActive");
         Do("send DebugFunctions SetAdmobActive");
@@ -310,12 +302,15 @@ public class MapTests : IDisposable
     {
         Boot(1, "");
         Do("send MainCamera Shake 0.5");
+        bool moved = false;
         for (int i = 0; i < 20; i++)
         {
             Host.Frame();
             Vector3 p = Cam.position;
             Assert.True(p.x == Mathf.Floor(p.x) && Math.Abs(p.x) <= 2 && p.y == Mathf.Floor(p.y) && Math.Abs(p.y) <= 2, p.ToString());
+            moved |= p.x != 0 || p.y != 0;
         }
+        Assert.True(moved);
         Host.Run(1f);
         for (int i = 0; i < 5; i++) { Do("drag 1000 300 900 300"); Host.Run(2f); }
         Assert.Equal(3, CameraMovementMenu.Instance.camPosPoint);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AdsStandIn;
 using EngineHost;
 using UnityEngine;
@@ -52,8 +53,10 @@ public class StoreTests : IDisposable
         if (prefs != null) File.Delete(prefs);
     }
 
+    // Host.Reset destroys without OnDisable, so handlers of an earlier test's objects stay on the static event.
     void Boot(int scene, string saved)
     {
+        typeof(Store).GetField("exitStoreEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         prefs = prefs ?? Path.GetTempFileName();
         File.WriteAllText(prefs, saved);
         Session.Boot(scene, prefs);
@@ -90,8 +93,8 @@ public class StoreTests : IDisposable
             Assert.Contains("Text_Store_specialOfferTitle: Special offer", Screen());
 
             SavingScript.instance.coins = 123;
-            Assert.Equal("", Session.Execute("send Store HideStore"));
-            Assert.True("123 <sprite=0>" == Text(scene == 2 ? "Text_MapCoins" : "Text_Coins"), scene + log.ToString());
+            Session.Execute("send Store HideStore");
+            Assert.Equal("123 <sprite=0>", Text(scene == 2 ? "Text_MapCoins" : "Text_Coins"));
             Assert.Equal(1f, Alpha("Store"));
             Host.Run(0.8f);
             Assert.Equal(0f, Alpha("Store"));

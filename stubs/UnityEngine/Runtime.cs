@@ -56,6 +56,9 @@ namespace UnityEngine
         // Forgets every object without messages; the scene registry stays.
         internal static void Reset()
         {
+            // As when the player quits: OnDisable and OnDestroy, so static events lose their handlers.
+            foreach (GameObject go in objects.ToArray())
+                if (!go.destroyed && go.transform.parentField is null) DestroyNow(go);
             foreach (GameObject go in objects)
             {
                 go.destroyed = true;
