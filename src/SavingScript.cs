@@ -50,8 +50,6 @@ public class SavingScript : MonoBehaviour
         if (instance == null)
         {
             instance = this;
-            // Handlers left by objects of an earlier run are dropped when a new instance takes over.
-            saveAllDataEvent = null;
             DontDestroyOnLoad(gameObject);
 
             while (lvlStars.Count < levelsCount)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using AdsStandIn;
 using EngineHost;
 using UnityEngine;
@@ -53,10 +52,8 @@ public class StoreTests : IDisposable
         if (prefs != null) File.Delete(prefs);
     }
 
-    // Host.Reset destroys without OnDisable, so handlers of an earlier test's objects stay on the static event.
     void Boot(int scene, string saved)
     {
-        typeof(Store).GetField("exitStoreEvent", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         prefs = prefs ?? Path.GetTempFileName();
         File.WriteAllText(prefs, saved);
         Session.Boot(scene, prefs);
