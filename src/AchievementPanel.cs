@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Map achievements window, shown and hidden through its CanvasGroup; Menu_LvlSelection's flag follows it.
 /// </summary>
-public class AchievementPanel : MonoBehaviour
+public class AchievementPanel : UI_Window
 {
     private static AchievementPanel instance = null;
     public static AchievementPanel Instance
@@ -14,13 +14,10 @@ public class AchievementPanel : MonoBehaviour
         }
     }
 
-    private CanvasGroup canvasGroup;
-
-    private void Awake()
+    protected override void Awake()
     {
         instance = this;
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
+        base.Awake();
     }
 
     public void ShowWindow()
@@ -33,12 +30,5 @@ public class AchievementPanel : MonoBehaviour
     {
         Menu_LvlSelection.Instance.achievementWindowShowed = false;
         SetVisible(false);
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }

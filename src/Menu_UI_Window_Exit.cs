@@ -4,16 +4,8 @@ using UnityEngine;
 /// Map exit window, shown and hidden through its CanvasGroup; Menu_LvlSelection's flag follows it.
 /// Quit ends the game.
 /// </summary>
-public class Menu_UI_Window_Exit : MonoBehaviour
+public class Menu_UI_Window_Exit : UI_Window
 {
-    private CanvasGroup canvasGroup;
-
-    private void Awake()
-    {
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
-    }
-
     public void ShowWindow()
     {
         Menu_LvlSelection.Instance.exitPanelOpen = true;
@@ -29,12 +21,5 @@ public class Menu_UI_Window_Exit : MonoBehaviour
     public void Quit()
     {
         Application.Quit();
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }

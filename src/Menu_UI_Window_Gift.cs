@@ -3,16 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Map gift window, shown and hidden through its CanvasGroup; Menu_LvlSelection's flag follows it.
 /// </summary>
-public class Menu_UI_Window_Gift : MonoBehaviour
+public class Menu_UI_Window_Gift : UI_Window
 {
-    private CanvasGroup canvasGroup;
-
-    private void Awake()
-    {
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
-    }
-
     public void ShowWindow()
     {
         Menu_LvlSelection.Instance.giftPanelOpen = true;
@@ -23,12 +15,5 @@ public class Menu_UI_Window_Gift : MonoBehaviour
     {
         Menu_LvlSelection.Instance.giftPanelOpen = false;
         SetVisible(false);
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Map timers window, shown and hidden through its CanvasGroup; Menu_LvlSelection's flag follows it.
 /// </summary>
-public class Menu_UI_Window_TImers : MonoBehaviour
+public class Menu_UI_Window_TImers : UI_Window
 {
     private static Menu_UI_Window_TImers instance = null;
     public static Menu_UI_Window_TImers Instance
@@ -14,13 +14,10 @@ public class Menu_UI_Window_TImers : MonoBehaviour
         }
     }
 
-    private CanvasGroup canvasGroup;
-
-    private void Awake()
+    protected override void Awake()
     {
         instance = this;
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
+        base.Awake();
     }
 
     public void ShowWindow()
@@ -33,12 +30,5 @@ public class Menu_UI_Window_TImers : MonoBehaviour
     {
         Menu_LvlSelection.Instance.timersWindowShowed = false;
         SetVisible(false);
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }

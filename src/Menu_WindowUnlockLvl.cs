@@ -6,19 +6,12 @@ using TMPro;
 /// unlockPrice of the tapped level; Unlock pays it and unlocks the waypoint's world, or opens the
 /// store when the coins are too few.
 /// </summary>
-public class Menu_WindowUnlockLvl : MonoBehaviour
+public class Menu_WindowUnlockLvl : UI_Window
 {
     [SerializeField] private TextMeshProUGUI text_price;
 
-    private CanvasGroup canvasGroup;
     private int price;
     private Menu_WaypointController waypointController;
-
-    private void Awake()
-    {
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
-    }
 
     public void SetWindow(int _lvlNumber, Menu_WaypointController _waypointController)
     {
@@ -53,12 +46,5 @@ public class Menu_WindowUnlockLvl : MonoBehaviour
         {
             Store.Instance.ShowStore();
         }
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }

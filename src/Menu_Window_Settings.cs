@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Map settings window, shown and hidden through its CanvasGroup; Menu_LvlSelection's flag follows it.
 /// </summary>
-public class Menu_Window_Settings : MonoBehaviour
+public class Menu_Window_Settings : UI_Window
 {
     private static Menu_Window_Settings instance = null;
     public static Menu_Window_Settings Instance
@@ -14,13 +14,10 @@ public class Menu_Window_Settings : MonoBehaviour
         }
     }
 
-    private CanvasGroup canvasGroup;
-
-    private void Awake()
+    protected override void Awake()
     {
         instance = this;
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
+        base.Awake();
     }
 
     public void ShowWindow()
@@ -33,12 +30,5 @@ public class Menu_Window_Settings : MonoBehaviour
     {
         Menu_LvlSelection.Instance.settingsWindowShowed = false;
         SetVisible(false);
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }

@@ -5,7 +5,7 @@ using TMPro;
 /// Message window, shown and hidden through its CanvasGroup. A message that can't be closed (the
 /// purchase wait) hides the close button and sets messageActive until ExitMessage.
 /// </summary>
-public class MessageSystem : MonoBehaviour
+public class MessageSystem : UI_Window
 {
     private static MessageSystem instance = null;
     public static MessageSystem Instance
@@ -21,13 +21,10 @@ public class MessageSystem : MonoBehaviour
     [SerializeField] private GameObject button_close;
 
     public bool messageActive;
-    private CanvasGroup canvasGroup;
-
-    private void Awake()
+    protected override void Awake()
     {
         instance = this;
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
+        base.Awake();
     }
 
     public void ShowMessage(string _title, string _text, bool _closable)
@@ -52,12 +49,5 @@ public class MessageSystem : MonoBehaviour
             Menu_LvlSelection.Instance.messagePanelOpen = false;
         }
         SetVisible(false);
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }

@@ -6,20 +6,12 @@ using TMPro;
 /// Reward window, shown and hidden through its CanvasGroup. The icon is the sprite in icons whose
 /// name is the given id.
 /// </summary>
-public class RewardWindow : MonoBehaviour
+public class RewardWindow : UI_Window
 {
     [SerializeField] private TextMeshProUGUI text_title;
     [SerializeField] private TextMeshProUGUI text_desc;
     [SerializeField] private Image image_icon;
     [SerializeField] private Sprite[] icons;
-
-    private CanvasGroup canvasGroup;
-
-    private void Awake()
-    {
-        canvasGroup = GetComponent<CanvasGroup>();
-        SetVisible(false);
-    }
 
     public void ShowReward(string _title, string _text, string _iconId)
     {
@@ -41,12 +33,5 @@ public class RewardWindow : MonoBehaviour
     public void ExitWindow()
     {
         SetVisible(false);
-    }
-
-    private void SetVisible(bool _visible)
-    {
-        canvasGroup.alpha = _visible ? 1 : 0;
-        canvasGroup.interactable = _visible;
-        canvasGroup.blocksRaycasts = _visible;
     }
 }
