@@ -43,7 +43,7 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { values[key] = value; }
         public static void SetString(string key, string value) { values[key] = value ?? ""; }
         public static int GetInt(string key, int defaultValue = 0) { object v; return values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { object v; return values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
+        public static float GetFloat(string key, float defaultValue = 0f) { object v; return values.TryGetValue(key, out v) && v is float f ? f : v is int i ? i : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { object v; return values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
         public static bool HasKey(string key) { return values.ContainsKey(key); }
 
@@ -68,9 +68,14 @@ namespace UnityEngine
             foreach (string line in File.ReadAllLines(path))
             {
                 int eq = line.IndexOf('=');
-                if (eq < 0 || line.Length < eq + 3) continue;
-                string key = line.Substring(0, eq), v = line.Substring(eq + 3);
-                char type = line[eq + 1];
+                if (eq < 0) continue;
+                string key = line.Substring(0, eq).Trim(), v = line.Substring(eq + 1).Trim();
+                char type = v.Length > 1 && v[1] == ':' ? v[0] : ' ';
+                int i; float f;
+                if (type == 'i' || type == 'f' || type == 's') v = v.Substring(2);
+                // An untagged value, as a user writes it: a whole number, else a number, else text.
+                else type = int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out i) ? 'i'
+                    : float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out f) ? 'f' : 's';
                 if (type == 'i') values[key] = int.Parse(v, CultureInfo.InvariantCulture);
                 else if (type == 'f') values[key] = float.Parse(v, CultureInfo.InvariantCulture);
                 else values[key] = v.Replace("\\n", "\n");

@@ -22,7 +22,8 @@ namespace EngineHost
         // Every live GameObject (scene and persistent, not prefabs), in creation order.
         public static IReadOnlyList<GameObject> Objects { get { return Runtime.objects.ToArray(); } }
 
-        // Destroys everything without messages and puts time, input, prefs, screen, social and log back.
+        // Destroys everything (OnDisable, OnDestroy, as on quitting) and puts time, input, prefs, screen, social,
+        // sound and log back.
         public static void Reset()
         {
             Runtime.Reset();
