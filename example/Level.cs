@@ -75,9 +75,13 @@ public static class Level
         GameObject pause = Kit.Panel("Window_Pause", ui, false);
 
         GameObject revive = Kit.Panel("Window_Revive", ui, false);
-        Kit.Add<Level_UI_Window_Revive>(revive, "text_continuePrice", Kit.Text("Revive_Price", revive),
+        Button byCarrots = Btn("Revive_Button_Carrots", revive), byAD = Btn("Revive_Button_AD", revive);
+        Level_UI_Window_Revive window = Kit.Add<Level_UI_Window_Revive>(revive, "text_continuePrice", Kit.Text("Revive_Price", revive),
             "text_carrots", Kit.Text("Revive_Carrots", revive), "slider_time", Kit.Obj("Revive_Timer", revive).AddComponent<Slider>(),
-            "button_reviveCarrots", Btn("Revive_Button_Carrots", revive), "button_reviveADS", Btn("Revive_Button_AD", revive));
+            "button_reviveCarrots", byCarrots, "button_reviveADS", byAD);
+        // As the scene wires them: the revive buttons call the window's revives.
+        byCarrots.onClick.AddListener(window.ReviveByCarrots);
+        byAD.onClick.AddListener(window.ButtonReviveAD);
 
         GameObject victory = Kit.Panel("Window_Victory", ui, false);
         Kit.Add<Level_UI_Window_Victory>(victory, "text_stars", Kit.Text("Victory_Stars", victory),

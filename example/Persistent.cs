@@ -17,7 +17,7 @@ public static class Persistent
             Keep(Kit.Add<IAPController>(Kit.Obj("IAPController"),
                 "standardPrices", new List<float> { 0.99f, 2.99f, 1.99f }).gameObject);
             Keep(Kit.Add<ADSController>(Kit.Obj("ADSController")).gameObject);
-            Keep(Kit.Add<LoadingScreenControlller>(Kit.Obj("LoadingScreenControlller"), "musicStartDelay", 0.5f).gameObject);
+            Keep(Kit.Add<LoadingScreenControlller>(Kit.Obj("LoadingScreenControlller")).gameObject);
             Keep(Message());
             Keep(Reward());
             Keep(StoreWindow());

@@ -97,6 +97,7 @@ public class Level_UI_Window_Revive : MonoBehaviour
         player.Respawn();
         level_UI.RevivePanelStatus(false);
         timerActive = false;
+        CancelInvoke("StartTimer");
         
         if(GameManager.instance.LevelSpawnPoint.GetComponent<Checkpoint>() != null)
         {
@@ -128,6 +129,7 @@ public class Level_UI_Window_Revive : MonoBehaviour
         player.Respawn();
         level_UI.RevivePanelStatus(false);
         timerActive = false;
+        CancelInvoke("StartTimer");
         
         if(GameManager.instance.LevelSpawnPoint.GetComponent<Checkpoint>() != null)
         {

@@ -10,10 +10,6 @@ public class LoadingScreenControlller : MonoBehaviour
 {
     private static LoadingScreenControlller instance = null;
 
-    /// <summary>
-    /// Seconds after the load before the new scene's music starts; its Start has chosen it by then.
-    /// </summary>
-    public float musicStartDelay = 0.5f;
     private bool loadStarted;
 
     private void Awake()
@@ -30,12 +26,12 @@ public class LoadingScreenControlller : MonoBehaviour
     }
 
     /// <summary>
-    /// The first scene is opened without StartLoading: its music starts the same delay after it opens,
-    /// unless a load has begun meanwhile (that load starts the music).
+    /// The first scene is opened without StartLoading: its music starts SoundManager's musicStartDelay
+    /// after it opens, unless a load has begun meanwhile (that load starts the music).
     /// </summary>
     private IEnumerator Start()
     {
-        yield return new WaitForSeconds(musicStartDelay);
+        yield return new WaitForSeconds(SoundManager.Instance.musicStartDelay);
         if (!loadStarted)
         {
             SoundManager.Instance.StartMusic();
@@ -43,7 +39,8 @@ public class LoadingScreenControlller : MonoBehaviour
     }
 
     /// <summary>
-    /// _transition2 picks the second pair of transition sounds.
+    /// Saves the progress, so every exit keeps what was won, then loads the scene. _transition2 picks
+    /// the second pair of transition sounds.
     /// </summary>
     public void StartLoading(int _scene, bool _transition2)
     {
@@ -63,6 +60,7 @@ public class LoadingScreenControlller : MonoBehaviour
         else
             soundManager.SceneTransitionInSound();
 
+        savingScript.SaveAllData();
         SceneManager.LoadScene(_scene);
         // The load happens at the end of this frame.
         yield return null;
@@ -72,7 +70,8 @@ public class LoadingScreenControlller : MonoBehaviour
         else
             soundManager.SceneTransitionOutSound();
 
-        yield return new WaitForSeconds(musicStartDelay);
+        // The new scene's Start has chosen its music by then.
+        yield return new WaitForSeconds(soundManager.musicStartDelay);
         soundManager.StartMusic();
 
         if (savingScript.interstitialRequested)

@@ -100,6 +100,12 @@ public class Menu_BunnyController : MonoBehaviour
         {
             Debug.Log("CAN MOVE BUNNY: level unlocked");
 
+            if (savingScript.targetLvl + 1 >= Menu_WaypointStorage.Instance.waypoints.Length)
+            {
+                Debug.Log("CAN'T MOVE BUNNY: last level");
+                return false;
+            }
+
             // Checks the world of waypoint targetLvl + 1, which is where targetLvl points after
             // the increment. A 0 in unlockedLocks for that world blocks the move.
             if (savingScript.unlockedLocks[Menu_WaypointStorage.Instance.waypoints[savingScript.targetLvl + 1].GetComponent<Menu_WaypointController>().worldNumber] == 0)

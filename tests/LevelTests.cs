@@ -112,7 +112,7 @@ public class LevelTests : IDisposable
 
         // A rewarded ad revives for free and leaves the price.
         Host.Run(1f);
-        Session.Execute("send Window_Revive ButtonReviveAD");
+        Session.Execute("send Revive_Button_AD onClick");
         Assert.False(p.playerDead);
         Assert.Equal(100f, p.transform.position.x, 1);
         Assert.Equal(20, save.carrots);
@@ -127,14 +127,13 @@ public class LevelTests : IDisposable
             Host.Run(2.5f);
             Assert.True(p.playerDead);
             Assert.Equal(price + "<sprite=2>", Text("Revive_Price"));
-            Assert.Equal(left >= price, GameObject.Find("Revive_Button_Carrots").GetComponent<Button>().interactable);
-            if (left < price)
-                break;
+            bool paid = left >= price;
+            Assert.Equal(paid, GameObject.Find("Revive_Button_Carrots").GetComponent<Button>().interactable);
             Host.Run(1f);
-            Session.Execute("send Window_Revive ReviveByCarrots");
-            left -= price;
+            Session.Execute("send Revive_Button_Carrots onClick");
+            left -= paid ? price : 0;
             Assert.Equal(left, save.carrots);
-            Assert.False(p.playerDead);
+            Assert.Equal(!paid, p.playerDead);
         }
 
         Host.Run(4f);
@@ -143,6 +142,20 @@ public class LevelTests : IDisposable
         Assert.True(Shown("Window_GameOver"));
         Assert.False(Shown("Window_Revive"));
         Assert.False(TimeCounter.Instance.timerStarted);
+    }
+
+    [Fact]
+    public void AReviveWithinTheCountdownsDelayIsNotFollowedByGameOver()
+    {
+        Boot(3, "carrots=i:10\n");
+        Tap();
+        Host.Run(2.9f);
+        Assert.True(Player.Instance.playerDead);
+        Session.Execute("send Revive_Button_Carrots onClick");
+        Assert.False(Player.Instance.playerDead);
+        Host.Run(7f);
+        Assert.False(Shown("Window_GameOver"));
+        Assert.True(Active("Window_TapToStart"));
     }
 
     [Fact]

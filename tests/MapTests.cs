@@ -111,6 +111,20 @@ public class MapTests : IDisposable
     }
 
     [Fact]
+    public void WinningTheLastLevelOpensTheMapWithTheTargetKeptAndTheSkinShown()
+    {
+        Boot(53, "completedLvls=i:50 targetLvl=i:50 activeLvl=i:50 actualPlayingLvl=i:50 unlockedLocks=s:1,1,1,1,1,1 unlockedSkins=s:1,1,1,0 currentPlayerSkin=i:2");
+        Do("tap 900 500");
+        Do("send Level_UI VictoryPanelStatus true");
+        Do("send Level_UI HomeButton");
+        Host.Run(1f);
+        Assert.Equal(2, SceneManager.GetActiveScene().buildIndex);
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(50, S.targetLvl);
+        Assert.Equal("player_skin_2", GameObject.Find("Bunny_Sprite").GetComponent<SpriteRenderer>().sprite.name);
+    }
+
+    [Fact]
     public void TappedWaypointsAndTheUnlockWindow()
     {
         Boot(2, "completedLvls=i:10 targetLvl=i:10 activeLvl=i:10 bezierProgress=f:0.2 unlockedLocks=s:1,1,0,0,0,0 coins=i:100");

@@ -86,11 +86,11 @@ public class StartupSoundTests
         Assert.Equal(1, Count(log, "play event:/MUSIC/music_menu"));
 
         Session.Execute("send Cutscene_intro SkipCutScene");
-        Host.Run(0.3f);
+        Host.Run(0.05f);
         Assert.Equal(2, UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(1, Count(log, "stop event:/MUSIC/music_menu"));
         Assert.Equal(0, Count(log, "music_maps"));
-        Host.Run(0.3f);
+        Host.Run(0.1f);
         Assert.Equal(1, Count(log, "play event:/MUSIC/music_maps"));
 
         Session.Execute("send Menu_LvlSelection Button_Play");

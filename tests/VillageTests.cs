@@ -88,6 +88,22 @@ public class VillageTests
     }
 
     [Fact]
+    public void WhatTheVillageWinsIsSavedWhenLeavingForTheMap()
+    {
+        Boot("completedLvls=i:6", "chicks=i:2", "chicksInQueue=i:3", "C20=i:1", "C21=i:4", "coins=i:100");
+        Host.Run(4f);
+        Session.Execute("tap 763 570"); // building 1's diamond
+        Host.Run(3f);
+        Session.Execute("send Cutscene_intro SkipCutScene");
+        Host.Run(1f);
+        Assert.Equal(2, Scene());
+        Assert.Equal("102 <sprite=0>", Text("Text_MapCoins"));
+        Assert.Equal("<sprite=1> +0", Text("Text_ChicksInQueue"));
+        Assert.Equal(new[] { 102, 5, 0 }, new[] { "coins", "chicks", "chicksInQueue" }.Select(PlayerPrefs.GetInt));
+        Assert.All(new[] { "C22", "C23", "C24" }, k => Assert.True(PlayerPrefs.HasKey(k)));
+    }
+
+    [Fact]
     public void QueuedChicksDropThenGoOnlyToBuiltBuildingsWithRoom()
     {
         Boot("chicksInQueue=i:13");

@@ -213,6 +213,7 @@ namespace UnityEngine
         }
 
         public void CancelInvoke() { Runtime.invokes.RemoveAll(i => ReferenceEquals(i.target, this)); }
+        public void CancelInvoke(string methodName) { Runtime.invokes.RemoveAll(i => ReferenceEquals(i.target, this) && i.method == methodName); }
 
         // Stops when its object is deactivated or destroyed.
         public Coroutine StartCoroutine(IEnumerator routine) { return Runtime.StartCoroutine(this, routine); }
