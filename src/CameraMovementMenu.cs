@@ -62,6 +62,7 @@ public class CameraMovementMenu : MonoBehaviour
 
         // Resting position before any shake. Update restarts Position from it every frame.
         cameraPreShake = transform.position;
+        minMoveDistance = Screen.width / 50;
 
         // The camera snaps to the bunny only when one is assigned.
         if (bunny != null)
@@ -122,9 +123,9 @@ public class CameraMovementMenu : MonoBehaviour
                     int current = (int)Mathf.Ceil(2);
                     if (shakeDirection == Vector2.zero)
                     {
-                        // Next(5) gives 0..4, so each axis gets a whole offset from -2 to 2.
-                        shakeVector.x = -(int)current + new System.Random().Next(((int)current) * 2 + 1);
-                        shakeVector.y = -(int)current + new System.Random().Next(((int)current) * 2 + 1);
+                        // Range(0, 5) gives 0..4, so each axis gets a whole offset from -2 to 2.
+                        shakeVector.x = -(int)current + UnityEngine.Random.Range(0, ((int)current) * 2 + 1);
+                        shakeVector.y = -(int)current + UnityEngine.Random.Range(0, ((int)current) * 2 + 1);
                     }
                     else
                     {
@@ -228,6 +229,11 @@ public class CameraMovementMenu : MonoBehaviour
         if (!introActive)
         {
             // Stores the position before the offset is added, so Update can restore it next frame.
+            // Without a shake the movement methods have set the transform, so it is the rest point.
+            if (shakeTimer <= 0)
+            {
+                Position = transform.position;
+            }
             cameraPreShake = Position;
 
             Position += shakeVector;
@@ -260,7 +266,7 @@ public class CameraMovementMenu : MonoBehaviour
     private bool zooming;
     private int touches;
     public bool moveSmoothly = true;
-    private float minMoveDistance = Screen.width / 50;
+    private float minMoveDistance;
     public float orthoZoomSpeed = 1f;
     public float cameraMinSize = 274f;
     public float cameraMaxSize = 640.16f;
@@ -435,7 +441,7 @@ public class CameraMovementMenu : MonoBehaviour
     private void MoveCameraInstantlyToPoint()
     {
         // Constant speed: at most instantSpeed × deltaTime per frame.
-        transform.position = Vector2.MoveTowards(transform.position, instantPos, instantSpeed * Time.deltaTime);
+        transform.position = Vector3.MoveTowards(transform.position, new Vector3(instantPos.x, instantPos.y, -10f), instantSpeed * Time.deltaTime);
     }
 
     /// <summary>

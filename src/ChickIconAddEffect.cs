@@ -22,6 +22,7 @@ public class ChickIconAddEffect : MonoBehaviour
     float startTime;
     bool target_1_reached;
     bool target_2_reached;
+    bool invoked;
     GameObject target;
     RectTransform rectTransform;
 
@@ -93,9 +94,12 @@ public class ChickIconAddEffect : MonoBehaviour
             }
             else
             {
-                // Called every frame while waiting; the first pending call to fire starts the
-                // second leg.
-                Invoke("ChangeBool", Random.Range(0, 1.2f));
+                // One delayed call per wait: invoked stays set until ResetMiddlePos.
+                if (!invoked)
+                {
+                    Invoke("ChangeBool", Random.Range(0, 1.2f));
+                    invoked = true;
+                }
                 startTime = 0;
             }
         }
@@ -110,6 +114,7 @@ public class ChickIconAddEffect : MonoBehaviour
     {
         middlePos = RandomCircle(startPos, radius);
         target_1_reached = false;
+        invoked = false;
     }
 
     void MoveToTarget_1()

@@ -192,7 +192,7 @@ public class DialogueControllerBoss4 : MonoBehaviour
 
         cameraObject.transform.position = Vector3.MoveTowards(cameraObject.transform.position, cameraTarget.transform.position, step);
 
-        if (cameraObject.transform.localPosition.y >= cameraTarget.transform.position.y)
+        if (cameraObject.transform.position.y >= cameraTarget.transform.position.y)
         {
             cameraMoving_up = false;
         }

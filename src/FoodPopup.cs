@@ -78,6 +78,7 @@ public class FoodPopup : MonoBehaviour
         startPos = transform.position;
         middlePos = RandomCircle(startPos);
         startTime = 0.0f;
+        phase2_speed = phase2_startSpeed;
         if (target != null)
         {
             CalculatePoints();

@@ -53,7 +53,7 @@ public class LoadingScreenControlller : MonoBehaviour
         SoundManager soundManager = SoundManager.Instance;
         SavingScript savingScript = SavingScript.instance;
 
-        // The music stops first: with no valid music handle StopMusic cuts every event.
+        // The music stops first: with no valid music handle StopMusic cuts every music event.
         soundManager.StopMusic();
         if (_transition2)
             soundManager.SceneTransition2InSound();

@@ -322,7 +322,7 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Acts only on a valid handle in the PLAYING state. A starting or already-stopped instance is
+    /// Acts only on a valid handle in the PLAYING or STARTING state. An already-stopped instance is
     /// left alone and the flag stays set, so Start will not create a replacement.
     /// </summary>
     public void StopBunnyMovementSound_Map()
@@ -331,7 +331,7 @@ public class SoundManager : MonoBehaviour
         if (BunnyMovementMap.isValid())
         {
             BunnyMovementMap.getPlaybackState(out state);
-            if (state == PLAYBACK_STATE.PLAYING)
+            if (state == PLAYBACK_STATE.PLAYING || state == PLAYBACK_STATE.STARTING)
             {
                 BunnyMovementMap.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 FMOD.RESULT result = BunnyMovementMap.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
@@ -364,7 +364,7 @@ public class SoundManager : MonoBehaviour
         if (BunnySlide.isValid())
         {
             BunnySlide.getPlaybackState(out state);
-            if (state == PLAYBACK_STATE.PLAYING)
+            if (state == PLAYBACK_STATE.PLAYING || state == PLAYBACK_STATE.STARTING)
             {
                 BunnySlide.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 FMOD.RESULT result = BunnySlide.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
@@ -408,8 +408,8 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// If the handle is invalid (never started, or already cleared), every event on the master bus
-    /// is cut immediately, including SFX and the movement loops.
+    /// If the handle is invalid (never started, or already cleared), every event on the music bus
+    /// is cut immediately; SFX and the movement loops play on.
     /// </summary>
     public void StopIntroMusic()
     {
@@ -571,8 +571,9 @@ public class SoundManager : MonoBehaviour
 
     private void StopAllEvents()
     {
-        // "bus:/" is the master bus. IMMEDIATE skips any fade-out.
-        FMOD.Studio.Bus masterBus = RuntimeManager.GetBus("bus:/");
+        // Only the music bus: a music handle that is lost leaves SFX and loops alone. IMMEDIATE skips
+        // any fade-out.
+        FMOD.Studio.Bus masterBus = RuntimeManager.GetBus("bus:/MUSIC");
         masterBus.stopAllEvents(FMOD.Studio.STOP_MODE.IMMEDIATE);
     }
 

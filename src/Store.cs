@@ -132,14 +132,15 @@ public class Store : MonoBehaviour
         // Restablecemos las compras de Ads, por si cerramos el store antes de visionar el anuncio
         CancelInvoke();
         // CancelInvoke above also drops a pending UnactivePanel from a HideStore less than 0.8 s
-        // earlier, so reopening quickly keeps the panel visible. The ad buttons are enabled here
-        // whether or not an ad is loaded.
+        // earlier, so reopening quickly keeps the panel visible. The ad buttons are enabled here,
+        // and the polling at once turns them off again while no ad is loaded.
         adButton.interactable = true;
         adButton2.interactable = true;
         img_ad.SetActive(true);
         img_dots.SetActive(false);
         img_ad_2.SetActive(true);
         img_dots_2.SetActive(false);
+        StartCoroutine(ADButtonVisibility());
 
         // Once removedADS is 1 the remove-ads pack is hidden; nothing here shows it again.
         if(SavingScript.instance.removedADS == 1)
@@ -228,7 +229,7 @@ public class Store : MonoBehaviour
 
     /// <summary>
     /// Polls every 0.5 s until any rewarded ad is loaded, then enables the buttons and stops
-    /// polling for good.
+    /// polling until ShowStore starts it again.
     /// </summary>
     private IEnumerator ADButtonVisibility()
     {

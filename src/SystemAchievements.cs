@@ -36,7 +36,7 @@ public class SystemAchievements : MonoBehaviour
 		}
 	}	
 	
-	public void login()
+	public void login(bool _showUI = false)
 	{
 		// Authentication completes asynchronously. The descriptions and achievements loaded on
 		// success are only logged.
@@ -44,6 +44,10 @@ public class SystemAchievements : MonoBehaviour
 			if (success)//if successful, load the achievements
 			{
 				Debug.Log("Authentication successful");
+				if (_showUI) //the achievements button asked for the UI: it opens once the login has succeeded
+				{
+					Social.ShowAchievementsUI();
+				}
 				string userInfo = "Username: " + Social.localUser.userName + "\nUser ID: " + Social.localUser.id + "\nIsUnderage: " + Social.localUser.underage;
 				Debug.Log(userInfo);
 				Social.LoadAchievementDescriptions(descriptions => {
@@ -101,10 +105,9 @@ public class SystemAchievements : MonoBehaviour
 		if (buttonwait == false) //if the protector is true, dont invoke the function
         {
 			StartCoroutine(ButtonWaiter()); //activates the protector
-			if (!Social.localUser.authenticated) //if the user is not Authenticated, try to login, after that invoke the presentation function
+			if (!Social.localUser.authenticated) //if the user is not Authenticated, try to login, and on success invoke the presentation function
 			{
-				login();
-				Social.ShowAchievementsUI();
+				login(true);
 			}
 			else
 			{

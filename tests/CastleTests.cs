@@ -159,6 +159,19 @@ public class CastleTests
     }
 
     [Fact]
+    public void Castle4PanEndsWhenTheCameraHasAParentWithAnOffset()
+    {
+        Enter(50);
+        Transform cam = Camera.main.transform;
+        cam.SetParent(Kit.Obj("Camera_Rig", null, 0, 100).transform, true);
+        To(8f);
+        Assert.Equal(Pos("Camera_Target"), cam.position);
+        To(15.5f);
+        Assert.Contains(P.transform, ProCamera2D.Instance.CameraTargets);
+        Assert.Equal(P.transform.position.y, cam.position.y);
+    }
+
+    [Fact]
     public void Castle4PansTheCameraRaisesTheLavaAndARevivePutsItBack()
     {
         string prefs = Path.GetTempFileName();

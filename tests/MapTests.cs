@@ -304,6 +304,7 @@ public class MapTests : IDisposable
         menu.instantMove = true;
         Host.Run(3f);
         Assert.Equal(-100, Cam.position.x);
+        Assert.Equal(-10, Cam.position.z);
         Assert.False(menu.instantMove);
 
         Do("send Menu_Skin_Selection OpenSkinsPanel");
@@ -338,6 +339,13 @@ public class MapTests : IDisposable
         Do("send MainCamera StartMoveToExactPoint 2");
         Host.Run(2f);
         Assert.Equal(300, Cam.position.x, 0);
+        // A shake moves around where the camera stands now, and leaves it there.
+        Do("send MainCamera Shake 0.3");
+        for (int i = 0; i < 30; i++)
+        {
+            Host.Frame();
+            Assert.InRange(Cam.position.x, 297, 302);
+        }
         CameraMovementMenu.Instance.introActive = true;
         Do("drag 1000 300 900 300");
         Host.Run(2f);

@@ -125,18 +125,19 @@ public class StartupSoundTests
         Assert.Equal(2, Count(log, "play event:/SFX/player_slide"));
         Assert.Equal(1, Count(log, "stop event:/SFX/player_slide"));
 
-        // Cut by a stop-all, the loop is no longer playing: its stop does nothing, so it never starts again.
+        // A music stop with no valid handle cuts the music bus alone: the loop plays on, stops and starts again.
         Sound.StopIntroMusic();
-        Assert.Equal(2, Count(log, "stop event:/SFX/player_slide"));
+        Assert.Equal(1, Count(log, "stop event:/MUSIC/music_maps"));
+        Assert.Equal(1, Count(log, "stop event:/SFX/player_slide"));
         Sound.StopBunnySlideSound();
         Sound.StartBunnySlideSound();
-        Assert.Equal(2, Count(log, "play event:/SFX/player_slide"));
+        Assert.Equal(3, Count(log, "play event:/SFX/player_slide"));
         Assert.Equal(2, Count(log, "stop event:/SFX/player_slide"));
         File.Delete(prefs);
     }
 
     [Fact]
-    public void StoppingAnInvalidMusicHandleStopsEveryEvent()
+    public void StoppingAnInvalidMusicHandleStopsOnlyTheMusic()
     {
         StringWriter log = Boot(2);
         Sound.StopMusic();
@@ -148,7 +149,9 @@ public class StartupSoundTests
         Assert.Equal(1, Count(log, "stop event:/MUSIC/music_maps"));
         Assert.Equal(0, Count(log, "stop event:/SFX/player_slide"));
         Sound.StopMusic();
-        Assert.Equal(1, Count(log, "FMOD stop all bus:/"));
+        Assert.Equal(1, Count(log, "FMOD stop all bus:/MUSIC"));
+        Assert.Equal(0, Count(log, "stop event:/SFX/player_slide"));
+        Sound.StopBunnySlideSound();
         Assert.Equal(1, Count(log, "stop event:/SFX/player_slide"));
     }
 
@@ -189,7 +192,7 @@ public class StartupSoundTests
         StringWriter log = Boot(2);
         SystemAchievements.instance.OpenAchievemenUI();
         Assert.Contains("Authentication failed", log.ToString());
-        Assert.Contains("Social: no platform to show achievements", log.ToString());
+        Assert.DoesNotContain("Social: no platform to show achievements", log.ToString());
 
         Host.Run(2.1f);
         Assert.False(Social.localUser.authenticated);
