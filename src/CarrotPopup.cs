@@ -57,6 +57,7 @@ public class CarrotPopup : MonoBehaviour
         startPos = transform.position;
         middlePos = RandomCircle(startPos);
         startTime = 0;
+        phase2_speed = phase2_startSpeed;
         if (target != null)
         {
             CalculatePoints();

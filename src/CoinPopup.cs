@@ -54,6 +54,7 @@ public class CoinPopup : MonoBehaviour
         startPos = transform.position;
         middlePos = RandomCircle(startPos);
         startTime = 0;
+        phase2_speed = phase2_startSpeed;
         if (target != null)
         {
             CalculatePoints();
