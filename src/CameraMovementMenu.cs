@@ -120,12 +120,12 @@ public class CameraMovementMenu : MonoBehaviour
                 // boundary is crossed.
                 if (OnInterval(0.01f))
                 {
-                    int current = (int)Mathf.Ceil(2);
+                    int shakeAmplitude = 2;
                     if (shakeDirection == Vector2.zero)
                     {
                         // Range(0, 5) gives 0..4, so each axis gets a whole offset from -2 to 2.
-                        shakeVector.x = -(int)current + UnityEngine.Random.Range(0, ((int)current) * 2 + 1);
-                        shakeVector.y = -(int)current + UnityEngine.Random.Range(0, ((int)current) * 2 + 1);
+                        shakeVector.x = -shakeAmplitude + UnityEngine.Random.Range(0, shakeAmplitude * 2 + 1);
+                        shakeVector.y = -shakeAmplitude + UnityEngine.Random.Range(0, shakeAmplitude * 2 + 1);
                     }
                     else
                     {

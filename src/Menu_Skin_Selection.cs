@@ -111,8 +111,8 @@ public class Menu_Skin_Selection : MonoBehaviour
             // so the equality check below ends the move.
             if(cam_go.transform.position.y != pos_cam_skinSel.y)
             {
-                Vector3 temp = new Vector3(cam_go.transform.position.x, pos_cam_skinSel.y, cam_go.transform.position.z);
-                cam_go.transform.position = Vector3.MoveTowards(cam_go.transform.position, temp, camSpeed * Time.deltaTime);
+                Vector3 targetPos = new Vector3(cam_go.transform.position.x, pos_cam_skinSel.y, cam_go.transform.position.z);
+                cam_go.transform.position = Vector3.MoveTowards(cam_go.transform.position, targetPos, camSpeed * Time.deltaTime);
             }
         }
 
@@ -128,9 +128,9 @@ public class Menu_Skin_Selection : MonoBehaviour
         {
             if (cam_go.transform.position.y != pos_cam_lvlSel.y)
             {
-                Vector3 temp = new Vector3(cam_go.transform.position.x, pos_cam_lvlSel.y, cam_go.transform.position.z);
+                Vector3 targetPos = new Vector3(cam_go.transform.position.x, pos_cam_lvlSel.y, cam_go.transform.position.z);
 
-                cam_go.transform.position = Vector3.MoveTowards(cam_go.transform.position, temp, camSpeed * Time.deltaTime);
+                cam_go.transform.position = Vector3.MoveTowards(cam_go.transform.position, targetPos, camSpeed * Time.deltaTime);
             }
         }
 

@@ -317,7 +317,6 @@ public class SoundManager : MonoBehaviour
             movementMapSoundON = true;
             BunnyMovementMap = RuntimeManager.CreateInstance(s_player_movement_map);
             BunnyMovementMap.start();
-            FMOD.RESULT result = BunnyMovementMap.start();
         }
     }
 
@@ -334,7 +333,6 @@ public class SoundManager : MonoBehaviour
             if (state == PLAYBACK_STATE.PLAYING || state == PLAYBACK_STATE.STARTING)
             {
                 BunnyMovementMap.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                FMOD.RESULT result = BunnyMovementMap.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 // release destroys the instance only after it has stopped, so the ALLOWFADEOUT
                 // fade still plays. clearHandle then makes isValid false.
                 BunnyMovementMap.release();
@@ -354,7 +352,6 @@ public class SoundManager : MonoBehaviour
             slideSoundON = true;
             BunnySlide = RuntimeManager.CreateInstance(s_player_slide);
             BunnySlide.start();
-            FMOD.RESULT result = BunnySlide.start();
         }
     }
 
@@ -367,7 +364,6 @@ public class SoundManager : MonoBehaviour
             if (state == PLAYBACK_STATE.PLAYING || state == PLAYBACK_STATE.STARTING)
             {
                 BunnySlide.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                FMOD.RESULT result = BunnySlide.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 BunnySlide.release();
                 BunnySlide.clearHandle();
                 slideSoundON = false;
@@ -388,7 +384,6 @@ public class SoundManager : MonoBehaviour
         musicPlays = 0;
         Music_intro = RuntimeManager.CreateInstance(m_music_menu);
         Music_intro.start();
-        FMOD.RESULT result = Music_intro.start();
     }
 
     public void StartMapMusic()
@@ -396,7 +391,6 @@ public class SoundManager : MonoBehaviour
         musicPlays = 1;
         Music_map = RuntimeManager.CreateInstance(m_music_maps);
         Music_map.start();
-        FMOD.RESULT result = Music_map.start();
     }
 
     public void StartStageMusic()
@@ -404,7 +398,6 @@ public class SoundManager : MonoBehaviour
         musicPlays = 2;
         Music_stageI = RuntimeManager.CreateInstance(m_music_gameplay);
         Music_stageI.start();
-        FMOD.RESULT result = Music_stageI.start();
     }
 
     /// <summary>
@@ -420,7 +413,6 @@ public class SoundManager : MonoBehaviour
             if (m_state == PLAYBACK_STATE.PLAYING)
             {
                 Music_intro.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                FMOD.RESULT result = Music_intro.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 Music_intro.release();
                 Music_intro.clearHandle();
             }
@@ -440,7 +432,6 @@ public class SoundManager : MonoBehaviour
             if (m_state == PLAYBACK_STATE.PLAYING)
             {
                 Music_map.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                FMOD.RESULT result = Music_map.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 Music_map.release();
                 Music_map.clearHandle();
             }
@@ -460,7 +451,6 @@ public class SoundManager : MonoBehaviour
             if (m_state == PLAYBACK_STATE.PLAYING)
             {
                 Music_stageI.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                FMOD.RESULT result = Music_stageI.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                 Music_stageI.release();
                 Music_stageI.clearHandle();
             }
@@ -483,19 +473,16 @@ public class SoundManager : MonoBehaviour
                 musicPlays = 0;
                 Music_intro = RuntimeManager.CreateInstance(m_music_menu);
                 Music_intro.start();
-                FMOD.RESULT resultA = Music_intro.start();
                 break;
             case 1:
                 musicPlays = 1;
                 Music_map = RuntimeManager.CreateInstance(m_music_maps);
                 Music_map.start();
-                FMOD.RESULT resultB = Music_map.start();
                 break;
             case 2:
                 musicPlays = 2;
                 Music_stageI = RuntimeManager.CreateInstance(m_music_gameplay);
                 Music_stageI.start();
-                FMOD.RESULT resultC = Music_stageI.start();
                 break;
             default:
                 break;
@@ -520,7 +507,6 @@ public class SoundManager : MonoBehaviour
                     if (mi_state == PLAYBACK_STATE.PLAYING)
                     {
                         Music_intro.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                        FMOD.RESULT resultA = Music_intro.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                         Music_intro.release();
                         Music_intro.clearHandle();
                     }
@@ -537,7 +523,6 @@ public class SoundManager : MonoBehaviour
                     if (mm_state == PLAYBACK_STATE.PLAYING)
                     {
                         Music_map.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                        FMOD.RESULT resultB = Music_map.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                         Music_map.release();
                         Music_map.clearHandle();
                     }
@@ -554,7 +539,6 @@ public class SoundManager : MonoBehaviour
                     if (ms1_state == PLAYBACK_STATE.PLAYING)
                     {
                         Music_stageI.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
-                        FMOD.RESULT resultC = Music_stageI.stop(FMOD.Studio.STOP_MODE.ALLOWFADEOUT);
                         Music_stageI.release();
                         Music_stageI.clearHandle();
                     }
@@ -573,31 +557,31 @@ public class SoundManager : MonoBehaviour
     {
         // Only the music bus: a music handle that is lost leaves SFX and loops alone. IMMEDIATE skips
         // any fade-out.
-        FMOD.Studio.Bus masterBus = RuntimeManager.GetBus("bus:/MUSIC");
-        masterBus.stopAllEvents(FMOD.Studio.STOP_MODE.IMMEDIATE);
+        FMOD.Studio.Bus bus = RuntimeManager.GetBus("bus:/MUSIC");
+        bus.stopAllEvents(FMOD.Studio.STOP_MODE.IMMEDIATE);
     }
 
     /// <summary>
     /// Muting the bus silences every event routed to it, including ones started later. The bus is
     /// fetched again only if its flag is 0.
     /// </summary>
-    public void MuteMusic(bool _m)
+    public void MuteMusic(bool _mute)
     {
         if (busmloaded == 0)
         {
             musicBus = RuntimeManager.GetBus("bus:/MUSIC");
             busmloaded = 1;
         }
-        musicBus.setMute(_m);
+        musicBus.setMute(_mute);
     }
 
-    public void MuteSFX(bool _m)
+    public void MuteSFX(bool _mute)
     {
         if (bussloaded == 0)
         {
             sfxBus = RuntimeManager.GetBus("bus:/SFX");
             bussloaded = 1;
         }
-        sfxBus.setMute(_m);
+        sfxBus.setMute(_mute);
     }
 }
