@@ -74,9 +74,9 @@ public class CoinPopup : MonoBehaviour
         point_4 = point_0 + (point_2 - point_0) / 2;
 
         // Integer Range excludes the max, so this is 0 or 1 and picks which side the curve bends.
-        int point1 = Random.Range(0, 2);
+        int side = Random.Range(0, 2);
         height = Random.Range(height_min, height_max);
-        if (point1 == 0)
+        if (side == 0)
         {
             point_1 = Vector3.Cross(point_3, Vector3.forward * height) + point_4;
         }
@@ -105,11 +105,11 @@ public class CoinPopup : MonoBehaviour
 
     Vector3 RandomCircle(Vector2 center)
     {
-        float ang = Random.Range(radiusMin, radiusMax);
-        float randomRot = Random.value * 360;
+        float radius = Random.Range(radiusMin, radiusMax);
+        float angle = Random.value * 360;
         Vector2 pos;
-        pos.x = center.x + ang * Mathf.Sin(randomRot * Mathf.Deg2Rad);
-        pos.y = center.y + ang * Mathf.Cos(randomRot * Mathf.Deg2Rad);
+        pos.x = center.x + radius * Mathf.Sin(angle * Mathf.Deg2Rad);
+        pos.y = center.y + radius * Mathf.Cos(angle * Mathf.Deg2Rad);
         return pos;
     }
 
@@ -195,9 +195,9 @@ public class CoinPopup : MonoBehaviour
         {
             count += phase2_speed * Time.deltaTime;
             phase2_speed += Time.deltaTime / phase2_speed_step;
-            Vector3 cross1 = Vector3.Lerp(point_0, point_1, count);
-            Vector3 cross2 = Vector3.Lerp(point_1, point_2, count);
-            transform.position = Vector3.Lerp(cross1, cross2, count);
+            Vector3 m1 = Vector3.Lerp(point_0, point_1, count);
+            Vector3 m2 = Vector3.Lerp(point_1, point_2, count);
+            transform.position = Vector3.Lerp(m1, m2, count);
         }
     }
 }

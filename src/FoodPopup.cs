@@ -102,9 +102,9 @@ public class FoodPopup : MonoBehaviour
         point_3 = point_2 - point_0;
         point_4 = point_0 + (point_2 - point_0) / 2f;
 
-        int num = Random.Range(0, 2);
+        int side = Random.Range(0, 2);
         height = Random.Range(height_min, height_max);
-        if (num == 0)
+        if (side == 0)
         {
             // The cross product with ±forward is at right angles to the chord in the XY plane,
             // scaled by height. The random sign picks the side. Chord (100, 0, 0) with height 0.5
@@ -144,12 +144,12 @@ public class FoodPopup : MonoBehaviour
     private Vector3 RandomCircle(Vector2 center)
     {
         // Picks a point on a ring between radiusMin and radiusMax, in degrees with 0 straight up.
-        // d 10, a 90 gives center + (10, 0). The result's z is 0.
-        float d = Random.Range(radiusMin, radiusMax);
-        float a = Random.value * 360;
+        // radius 10, angle 90 gives center + (10, 0). The result's z is 0.
+        float radius = Random.Range(radiusMin, radiusMax);
+        float angle = Random.value * 360;
         Vector2 pos;
-        pos.x = center.x + d * Mathf.Sin(a * Mathf.Deg2Rad);
-        pos.y = center.y + d * Mathf.Cos(a * Mathf.Deg2Rad);
+        pos.x = center.x + radius * Mathf.Sin(angle * Mathf.Deg2Rad);
+        pos.y = center.y + radius * Mathf.Cos(angle * Mathf.Deg2Rad);
         return pos;
     }
     void Update()

@@ -56,9 +56,9 @@ public class SystemAchievements : MonoBehaviour
 					{
 						Debug.Log("Got " + descriptions.Length + " achievement descriptions");
 						string text = "Achievement Descriptions:\n";
-						foreach (IAchievementDescription i in descriptions) //for each achievement: print their title
+						foreach (IAchievementDescription description in descriptions) //for each achievement: print their title
 						{
-							text += "\t" + i.id + " " + i.title + " " + i.unachievedDescription + "\n";
+							text += "\t" + description.id + " " + description.title + " " + description.unachievedDescription + "\n";
 						}
 						Debug.Log(text);
 					}
