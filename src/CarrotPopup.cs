@@ -110,10 +110,10 @@ public class CarrotPopup : MonoBehaviour
     Vector3 RandomCircle(Vector2 center)
     {
         float radius = Random.Range(radiusMin, radiusMax);
-        float angle = Random.value * 360;
+        float randomRot = Random.value * 360;
         Vector2 pos;
-        pos.x = center.x + radius * Mathf.Sin(angle * Mathf.Deg2Rad);
-        pos.y = center.y + radius * Mathf.Cos(angle * Mathf.Deg2Rad);
+        pos.x = center.x + radius * Mathf.Sin(randomRot * Mathf.Deg2Rad);
+        pos.y = center.y + radius * Mathf.Cos(randomRot * Mathf.Deg2Rad);
         return pos;
     }
 

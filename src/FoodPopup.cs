@@ -144,12 +144,12 @@ public class FoodPopup : MonoBehaviour
     private Vector3 RandomCircle(Vector2 center)
     {
         // Picks a point on a ring between radiusMin and radiusMax, in degrees with 0 straight up.
-        // radius 10, angle 90 gives center + (10, 0). The result's z is 0.
+        // radius 10, randomRot 90 gives center + (10, 0). The result's z is 0.
         float radius = Random.Range(radiusMin, radiusMax);
-        float angle = Random.value * 360;
+        float randomRot = Random.value * 360;
         Vector2 pos;
-        pos.x = center.x + radius * Mathf.Sin(angle * Mathf.Deg2Rad);
-        pos.y = center.y + radius * Mathf.Cos(angle * Mathf.Deg2Rad);
+        pos.x = center.x + radius * Mathf.Sin(randomRot * Mathf.Deg2Rad);
+        pos.y = center.y + radius * Mathf.Cos(randomRot * Mathf.Deg2Rad);
         return pos;
     }
     void Update()
