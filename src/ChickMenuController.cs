@@ -17,7 +17,7 @@ public class ChickMenuController : MonoBehaviour
 
     public bool canMove;
 
-	private Vector3 buttonVelocity = Vector3.zero;
+	private Vector3 imageVelocity = Vector3.zero;
 	[SerializeField]
 	private float smoothTime = 0.5F;
 
@@ -46,14 +46,14 @@ public class ChickMenuController : MonoBehaviour
     void SetActiveAnim()
     {
         image.SetActive(true);
-        rectTransform = image.GetComponent<RectTransform>(); ;
+        rectTransform = image.GetComponent<RectTransform>();
     }
 
     void Update () {
         // Moves only while canMove and stops once exactly on endPos.
         if (rectTransform.localPosition != new Vector3(endPos.x, endPos.y, 0) && canMove)
         {
-			rectTransform.localPosition = Vector3.SmoothDamp(rectTransform.localPosition, endPos, ref buttonVelocity, smoothTime);
+			rectTransform.localPosition = Vector3.SmoothDamp(rectTransform.localPosition, endPos, ref imageVelocity, smoothTime);
         }    
 	}
 }

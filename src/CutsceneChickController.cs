@@ -28,8 +28,8 @@ public class CutsceneChickController : MonoBehaviour
     public int idx;
     public int buildingIdx = -1;
 
-    private float x_1;
-    private float x_2;
+    private float x_current;
+    private float x_previous;
 
     private void Awake()
     {
@@ -82,9 +82,9 @@ public class CutsceneChickController : MonoBehaviour
     /// </summary>
     private void FlipSprite()
     {
-        x_1 = transform.position.x;
+        x_current = transform.position.x;
 
-        if (x_1 > x_2)
+        if (x_current > x_previous)
         {
             renderer.flipX = false;
             faceRight = false;
@@ -95,7 +95,7 @@ public class CutsceneChickController : MonoBehaviour
             faceRight = true;
         }
 
-        x_2 = transform.position.x;
+        x_previous = transform.position.x;
     }
 
     private void MoveToTarget()

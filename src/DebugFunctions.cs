@@ -18,23 +18,23 @@ public class DebugFunctions : MonoBehaviour
 
     private void Start()
     {
-        bool b = false;
+        bool unlocked = false;
 
         text_completed_lvls.text = "COMPLETED LVLS: " + SavingScript.instance.completedLvls;
 
         // unlockedLocks needs at least 6 entries. Any nonzero value shows as True.
-        b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[0]);
-        text_unlocked_lock_0.text = "LOCK 0: " + b;
-        b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[1]);
-        text_unlocked_lock_1.text = "LOCK 1: " + b;
-        b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[2]);
-        text_unlocked_lock_2.text = "LOCK 2: " + b;
-        b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[3]);
-        text_unlocked_lock_3.text = "LOCK 3: " + b;
-        b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[4]);
-        text_unlocked_lock_4.text = "LOCK 4: " + b;
-        b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[5]);
-        text_unlocked_lock_5.text = "LOCK 5: " + b;
+        unlocked = Convert.ToBoolean(SavingScript.instance.unlockedLocks[0]);
+        text_unlocked_lock_0.text = "LOCK 0: " + unlocked;
+        unlocked = Convert.ToBoolean(SavingScript.instance.unlockedLocks[1]);
+        text_unlocked_lock_1.text = "LOCK 1: " + unlocked;
+        unlocked = Convert.ToBoolean(SavingScript.instance.unlockedLocks[2]);
+        text_unlocked_lock_2.text = "LOCK 2: " + unlocked;
+        unlocked = Convert.ToBoolean(SavingScript.instance.unlockedLocks[3]);
+        text_unlocked_lock_3.text = "LOCK 3: " + unlocked;
+        unlocked = Convert.ToBoolean(SavingScript.instance.unlockedLocks[4]);
+        text_unlocked_lock_4.text = "LOCK 4: " + unlocked;
+        unlocked = Convert.ToBoolean(SavingScript.instance.unlockedLocks[5]);
+        text_unlocked_lock_5.text = "LOCK 5: " + unlocked;
     }
 
     public void CompleteLvl()
@@ -52,10 +52,10 @@ public class DebugFunctions : MonoBehaviour
     {
         SavingScript.instance.unlockedLocks[n] = 1;
 
-        bool b = false;
+        bool unlocked = false;
 
-        b = Convert.ToBoolean(SavingScript.instance.unlockedLocks[n]);
-        new[] { text_unlocked_lock_0, text_unlocked_lock_1, text_unlocked_lock_2, text_unlocked_lock_3, text_unlocked_lock_4, text_unlocked_lock_5 }[n].text = "LOCK " + n + ": " + b;
+        unlocked = Convert.ToBoolean(SavingScript.instance.unlockedLocks[n]);
+        new[] { text_unlocked_lock_0, text_unlocked_lock_1, text_unlocked_lock_2, text_unlocked_lock_3, text_unlocked_lock_4, text_unlocked_lock_5 }[n].text = "LOCK " + n + ": " + unlocked;
     }
 
     public void SetAdmobActive()

@@ -92,7 +92,7 @@ public class DialogueControllerBoss1 : MonoBehaviour
     {
         animatingText = true;
 
-        string text = I2.Loc.LocalizationManager.GetTranslation(_text_id, true, 0, true);
+        string text = I2.Loc.LocalizationManager.GetTranslation(_text_id);
 
         // i runs to text.Length inclusive, so the last step shows the full line.
         for (int i = 0; i < text.Length + 1; i++)

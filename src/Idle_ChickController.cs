@@ -15,7 +15,7 @@ public class Idle_ChickController : MonoBehaviour
     public bool touchGround = true, targetSet, firstGroundTouch, assigned, spawnedFromSky;
     [SerializeField] float move_speed, fly_height;
     public int buildingIdx = -1, idx;
-    float x_1, x_2;
+    float x_current, x_previous;
 
 
     private void Awake()
@@ -57,9 +57,9 @@ public class Idle_ChickController : MonoBehaviour
 
     void FlipSprite()
     {
-        x_1 = transform.position.x;
+        x_current = transform.position.x;
 
-        if (x_1 > x_2)//flip left
+        if (x_current > x_previous)//flip left
         {
             renderer.flipX = false;
             faceRight = false;
@@ -69,7 +69,7 @@ public class Idle_ChickController : MonoBehaviour
             renderer.flipX = true;
             faceRight = true;
         }
-        x_2 = transform.position.x;
+        x_previous = transform.position.x;
     }
 
     void MoveToTarget()
@@ -89,18 +89,18 @@ public class Idle_ChickController : MonoBehaviour
     void SetNewTarget()//find random point left or right of the target
     {
         targetSet = false;
-        float x_temp;
+        float x_offset;
 
-        x_temp = Random.Range(-40,40);
+        x_offset = Random.Range(-40,40);
 
         if (actual_target != null)//if has target go near target
         {
-            temp_target = new Vector2( actual_target.transform.position.x + x_temp, transform.position.y);
+            temp_target = new Vector2( actual_target.transform.position.x + x_offset, transform.position.y);
             targetSet = true;
         }
         else//go random
         {
-            temp_target = new Vector2(0 + x_temp, transform.position.y);
+            temp_target = new Vector2(0 + x_offset, transform.position.y);
             targetSet = true;
         }
     }

@@ -36,9 +36,9 @@ public class Idle_Controller : MonoBehaviour
     {
         for (int i = 0; i < SavingScript.instance.chicks; i++)
         {
-            GameObject temp = Instantiate(prefab_chick, Vector2.zero, Quaternion.identity);
+            GameObject newChick = Instantiate(prefab_chick, Vector2.zero, Quaternion.identity);
 
-            chicks.Add(temp.GetComponent<Idle_ChickController>());
+            chicks.Add(newChick.GetComponent<Idle_ChickController>());
             chicks[i].idx = i;
             chicks[i].GetComponent<SpriteRenderer>().sortingOrder = chicks[i].idx;
             chicks[i].Load();
@@ -56,12 +56,12 @@ public class Idle_Controller : MonoBehaviour
         
         for (int i = 0; i < SavingScript.instance.chicksInQueue; i++)
         {
-            GameObject temp = Instantiate(prefab_chick, new Vector2(Random.Range(-25,25), Random.Range(-25, 25)), Quaternion.identity);
+            GameObject newChick = Instantiate(prefab_chick, new Vector2(Random.Range(-25,25), Random.Range(-25, 25)), Quaternion.identity);
 
-            chicks.Add(temp.GetComponent<Idle_ChickController>());
-            chicks[(i + chicksPopulationOnStart)].idx = i + chicksPopulationOnStart;
-            chicks[(i + chicksPopulationOnStart)].GetComponent<SpriteRenderer>().sortingOrder = chicks[i + chicksPopulationOnStart].idx;
-            chicks[(i + chicksPopulationOnStart)].spawnedFromSky = true;
+            chicks.Add(newChick.GetComponent<Idle_ChickController>());
+            chicks[i + chicksPopulationOnStart].idx = i + chicksPopulationOnStart;
+            chicks[i + chicksPopulationOnStart].GetComponent<SpriteRenderer>().sortingOrder = chicks[i + chicksPopulationOnStart].idx;
+            chicks[i + chicksPopulationOnStart].spawnedFromSky = true;
 
             SavingScript.instance.chicks++;
             idle_UI.UpdateTexts();
@@ -88,7 +88,7 @@ public class Idle_Controller : MonoBehaviour
 
                         chicks[i].actual_target = buildings[j].gameObject;
 
-                        GameObject temp = Instantiate(prefab_heart, chicks[i].transform.position, Quaternion.identity);
+                        Instantiate(prefab_heart, chicks[i].transform.position, Quaternion.identity);
 
                         chicks[i].buildingIdx = j;
                         chicks[i].assigned = true;

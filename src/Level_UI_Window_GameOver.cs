@@ -13,7 +13,7 @@ public class Level_UI_Window_GameOver : MonoBehaviour
     [SerializeField] private GameObject otheriAPButton;
     [SerializeField] private TextMeshProUGUI text_carrotsDoublerPrice, text_otheriAPPrice;
 
-    [SerializeField] private void Start()
+    private void Start()
     {
         savingScript = SavingScript.instance;
         loadingScreenControlller = FindObjectOfType<LoadingScreenControlller>();

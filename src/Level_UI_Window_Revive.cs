@@ -26,7 +26,7 @@ public class Level_UI_Window_Revive : MonoBehaviour
     /// Multiplies the revive price and grows by 2 per carrot revive. A base price p therefore costs
     /// p, then 3p, then 5p.
     /// </summary>
-    private int reviveTries = 1;
+    private int revivePriceMultiplier = 1;
 
     private void Awake()
     {
@@ -51,14 +51,14 @@ public class Level_UI_Window_Revive : MonoBehaviour
 
     public void SetUpWindow()
     {
-        text_continuePrice.text = (savingScript.revivePrice[level_Manager.levelNumber] * reviveTries).ToString() + "<sprite=2>";
+        text_continuePrice.text = (savingScript.revivePrice[level_Manager.levelNumber] * revivePriceMultiplier).ToString() + "<sprite=2>";
         text_carrots.text = savingScript.carrots.ToString() + "<sprite=2>";
 
         // The countdown starts 0.8 seconds after the window opens.
         Invoke("StartTimer", 0.8f);
 
         // Owning exactly the price is enough.
-        if (savingScript.carrots >= savingScript.revivePrice[level_Manager.levelNumber] * reviveTries)
+        if (savingScript.carrots >= savingScript.revivePrice[level_Manager.levelNumber] * revivePriceMultiplier)
             button_reviveCarrots.interactable = true;
         else
             button_reviveCarrots.interactable = false;
@@ -90,10 +90,10 @@ public class Level_UI_Window_Revive : MonoBehaviour
 
     public void ReviveByCarrots()
     {
-        // The price is charged at the current reviveTries before the count goes up.
-        savingScript.carrots -= savingScript.revivePrice[level_Manager.levelNumber] * reviveTries;
+        // The price is charged at the current revivePriceMultiplier before the multiplier goes up.
+        savingScript.carrots -= savingScript.revivePrice[level_Manager.levelNumber] * revivePriceMultiplier;
         level_UI.spawnFromCheckpoint = true;
-        reviveTries += 2;
+        revivePriceMultiplier += 2;
         player.Respawn();
         level_UI.RevivePanelStatus(false);
         timerActive = false;
@@ -121,7 +121,7 @@ public class Level_UI_Window_Revive : MonoBehaviour
     }
 
     /// <summary>
-    /// Same respawn as the carrot revive, but free, and reviveTries is left unchanged.
+    /// Same respawn as the carrot revive, but free, and revivePriceMultiplier is left unchanged.
     /// </summary>
     public void ReviveByAD()
     {

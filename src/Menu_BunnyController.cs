@@ -13,8 +13,8 @@ public class Menu_BunnyController : MonoBehaviour
     ParticleSystem part_system;
     [SerializeField] GameObject particle_object;
     public bool moving = true;
-    float pos1;
-    float pos2;
+    float currentX;
+    float lastX;
 
     [HideInInspector] Animator anim_sprite;
     PlayerSpriteAnimationHelper playerSpriteAnimationHelper;
@@ -36,31 +36,31 @@ public class Menu_BunnyController : MonoBehaviour
 
     private void Update()
     {
-        pos1 = transform.position.x;
+        currentX = transform.position.x;
 
         ParticleSystem.EmissionModule em = part_system.emission;
 
-        // pos2 still holds last frame's x here because it is overwritten only at the end of
+        // lastX still holds last frame's x here because it is overwritten only at the end of
         // Update. Exact equality means no motion, so the run animation and the dust emission stop.
-        if (pos1 < pos2)
+        if (currentX < lastX)
         {
             BunnyRotation(false);
             em.enabled = true;
             anim_sprite.SetBool("Run", true);
         }
-        else if (pos1 > pos2)
+        else if (currentX > lastX)
         {
             BunnyRotation(true);
             em.enabled = true;
             anim_sprite.SetBool("Run", true);
         }
-        else if (pos1 == pos2)
+        else if (currentX == lastX)
         {
             em.enabled = false;
             anim_sprite.SetBool("Run", false);
         }
 
-        pos2 = transform.position.x;
+        lastX = transform.position.x;
     }
 
     public void CheckActiveSkin()
