@@ -245,11 +245,11 @@ public class Menu_LvlSelection : MonoBehaviour
     {
         for (int i = 0; i < 20; i++)
         {
-            GameObject instance = Instantiate(prefab_chick_icon, Vector3.zero, Quaternion.identity);
-            chicks_icons.Add(instance);
-            instance.transform.SetParent(panel_levelSelect.transform);
-            instance.transform.localScale = new Vector3(.8f, .8f, .8f);
-            instance.SetActive(false);
+            GameObject chick_icon = Instantiate(prefab_chick_icon, Vector3.zero, Quaternion.identity);
+            chicks_icons.Add(chick_icon);
+            chick_icon.transform.SetParent(panel_levelSelect.transform);
+            chick_icon.transform.localScale = new Vector3(.8f, .8f, .8f);
+            chick_icon.SetActive(false);
         }
     }
 
@@ -356,7 +356,7 @@ public class Menu_LvlSelection : MonoBehaviour
     {
         // Stars are recounted and written back each time the text refreshes.
         savingScript.stars = savingScript.CountingStars();
-        text_stars.text = (savingScript.stars).ToString() + " <sprite=5>";
+        text_stars.text = savingScript.stars.ToString() + " <sprite=5>";
     }
 
     public void UpdateCoinsText()
